@@ -23,9 +23,9 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo.Manifest
             //  register known readers
             _readers = new Dictionary<string, Lazy<IManifestReader>>
             {
-                [V1ManifestReader.Namespace] = new Lazy<IManifestReader>(() => new V1ManifestReader(_lanConverter)),
-                [V2ManifestReader.Namespace] = new Lazy<IManifestReader>(() => new V2ManifestReader(_lanConverter)),
-                [V3ManifestReader.Namespace] = new Lazy<IManifestReader>(() => new V3ManifestReader(_lanConverter))
+                [V1ManifestReader.V1Namespace] = new Lazy<IManifestReader>(() => new V1ManifestReader(_lanConverter)),
+                [V2ManifestReader.V2Namespace] = new Lazy<IManifestReader>(() => new V2ManifestReader(_lanConverter)),
+                [V3ManifestReader.V3Namespace] = new Lazy<IManifestReader>(() => new V3ManifestReader(_lanConverter))
             };
         }
 
