@@ -461,7 +461,7 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo
         /// <summary>
         ///     Regex which validates passed version string.
         /// </summary>
-        private static readonly Regex VersionValidationRegex = new Regex(@"^\d+\.\d+.\d+(\.\d+)?$");
+        private static readonly Regex VersionValidationRegex = new Regex(@"^\d+\.\d+\.\d+(\.\d+)?$");
 
         /// <summary>
         ///     Empty significant version object.

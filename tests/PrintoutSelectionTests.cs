@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using PRIRONOR.CertificatePrintouts.MetaInfo.Manifest;
 using PRIRONOR.Certificates;
 using Xunit;
@@ -40,6 +41,18 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo.Tests
             Assert.Throws<ArgumentException>(() => new[] { manifest, null }.TryFindBestPrintoutForModel("2.5.0"));
             Assert.Throws<InvalidOperationException>(() => new[] { "x" }.TryFindBestPrintoutForModel(x => (PrintoutManifest)null, "2.5.0"));
             Assert.Same("x", new[] { "x" }.TryFindBestPrintoutForModel(x => manifest, "2.5.0"));
+        }
+
+        [Fact]
+        public void EqualManifestsWithOtherModelVersionsShareHashCode()
+        {
+            var manifest = Manifest("Cert", "2.5.0", "1.0.0");
+            var equal = Manifest("Cert", "2.4.0", "1.0.0");
+
+            Assert.True(manifest == equal);
+            Assert.Equal(manifest, equal);
+            Assert.Contains(equal, new HashSet<PrintoutManifest> { manifest });
+            Assert.NotEqual(manifest, Manifest("Cert", "2.5.0", "1.0.1"));
         }
 
         [Theory]

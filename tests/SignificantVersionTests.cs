@@ -57,8 +57,11 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo.Tests
         [InlineData("1.2")]
         [InlineData("a.b.c")]
         [InlineData("1.2.3.4.5")]
+        [InlineData("1.234")]
+        [InlineData("1.2x3")]
         public void ParseRejectsMalformedVersion(string value)
         {
+            Assert.False(SignificantVersion.TryParse(value, out _));
             var ex = Assert.Throws<ArgumentOutOfRangeException>(() => SignificantVersion.Parse(value));
 
             Assert.StartsWith("Version must be in format", ex.Message);

@@ -49,11 +49,10 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo.Manifest
 
 
         /// <summary>
-        /// The hash mixes in ModelVersion while equality compares PrintoutVersion; two equal
-        /// manifests with different model versions get different hashes, which matters for
-        /// dictionary and set lookups.
+        /// The hash uses what equality compares, PrintoutName and PrintoutVersion, so equal
+        /// manifests are found in dictionaries and sets whatever their model versions.
         /// </summary>
-        public override int GetHashCode() => PrintoutName.GetHashCode() * 17 + ModelVersion.GetHashCode();
+        public override int GetHashCode() => PrintoutName.GetHashCode() * 17 + PrintoutVersion.GetHashCode();
 
         public override bool Equals(object obj)
         {
