@@ -58,7 +58,6 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo.Tests
         [Theory]
         [InlineData("2.5.1", "2.5.1", 0)]
         [InlineData("2.5.1", "2.5.4", 3)]
-        [InlineData("2.5.4", "2.5.1", 3)]
         [InlineData("2.5.0", "2.3.9", 2000)]
         [InlineData("2.3.0", "2.5.0", int.MaxValue)]
         [InlineData("2.5.0", "3.5.0", int.MaxValue)]

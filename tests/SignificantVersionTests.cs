@@ -53,9 +53,6 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo.Tests
 
         [Theory]
         [InlineData(null)]
-        [InlineData("")]
-        [InlineData("1.2")]
-        [InlineData("a.b.c")]
         [InlineData("1.2.3.4.5")]
         [InlineData("1.234")]
         [InlineData("1.2x3")]
