@@ -101,7 +101,7 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo.Tests
         {
             var ex = Assert.Throws<InvalidOperationException>(() => new ManifestReaderManager(new ManifestReaderFactory()).ReadManifest(new XDocument()));
 
-            Assert.Equal("Manifest xml is missing root element.", ex.Message);
+            Assert.Equal("Manifest xml is missing root element", ex.Message);
         }
     }
 }

@@ -41,7 +41,7 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo.Tests
             Assert.False(PrintoutMetadata.TryParse(string.Empty, out var metadata));
             Assert.Null(metadata);
             var ex = Assert.Throws<ArgumentException>(() => PrintoutMetadata.Parse(null));
-            Assert.Equal("Specified format isn't supported by this object.", ex.Message);
+            Assert.Equal("Specified format isn't supported by this object", ex.Message);
             Assert.Throws<ArgumentException>(() => PrintoutMetadata.Parse("L=xx"));
         }
     }
