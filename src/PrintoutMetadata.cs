@@ -39,8 +39,9 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo
         /// <returns>true - object was parsed; otherwise false.</returns>
         public static bool TryParse(string value, out PrintoutMetadata printoutMetadata)
         {
-            // Null or empty input gives false with a null result. Any other string gives true,
-            // even when no known key is found, and unset fields keep their defaults.
+            // Null or empty input, or a known key with a value that can't be read, gives false with
+            // a null result. Any other string gives true, even when no known key is found, and
+            // unset fields keep their defaults.
             if (string.IsNullOrEmpty(value))
             {
                 printoutMetadata = null;
@@ -58,49 +59,58 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo
             var parts = SplitRegex.Split(value);
             // Splits on ';' only when it is not preceded by a backslash. The backslash stays in
             // the value.
-            foreach (var part in parts)
+            try
             {
-                // A part with no '=' is ignored.
-                var eqPos = part.IndexOf('=');
-                if (eqPos < 0)
-                    continue;
-
-                // Only the first '=' separates key from value, so a value may itself contain '='.
-                var key = part.Substring(0, eqPos);
-                var v = part.Substring(eqPos + 1);
-
-                // Keys are upper-cased before matching, so "pid" and "PID" are read the same way.
-                // Unknown keys are ignored.
-                switch (key.ToUpper(CultureInfo.CurrentCulture))
+                foreach (var part in parts)
                 {
-                    //  printout's name
-                    case PrintoutNameKey:
-                        // N and PV may appear in either order; the id is built as soon as both are
-                        // seen. When PID, N or PV occur more than once, the last assignment wins.
-                        printoutName = v;
-                        if (version != SignificantVersion.Empty)
-                            printoutMetadata.PackageId = new PrintoutPackageId(printoutName, version);
-                        break;
-                    //  printout's id
-                    case PrintoutIdKey:
-                        // PID uses the short "s" form, for example "Cert.1.2.3".
-                        printoutMetadata.PackageId = PrintoutPackageId.Parse(v);
-                        break;
-                    //  printout's version
-                    case PrintoutVersionKey:
-                        version = SignificantVersion.Parse(v);
-                        if (printoutName != null)
-                            printoutMetadata.PackageId = new PrintoutPackageId(printoutName, version);
-                        break;
-                    //  printout's language
-                    case PrintoutLanguageKey:
-                        printoutMetadata.Language = LangConverter.ConvertToEnum(v);
-                        break;
-                    //  printout's tags
-                    case TagsKey:
-                        printoutMetadata.Tags = TagsCollection.Parse(v);
-                        break;
+                    // A part with no '=' is ignored.
+                    var eqPos = part.IndexOf('=');
+                    if (eqPos < 0)
+                        continue;
+
+                    // Only the first '=' separates key from value, so a value may itself contain '='.
+                    var key = part.Substring(0, eqPos);
+                    var v = part.Substring(eqPos + 1);
+
+                    // Keys are upper-cased before matching, so "pid" and "PID" are read the same way.
+                    // Unknown keys are ignored.
+                    switch (key.ToUpperInvariant())
+                    {
+                        //  printout's name
+                        case PrintoutNameKey:
+                            // N and PV may appear in either order; the id is built as soon as both are
+                            // seen. When PID, N or PV occur more than once, the last assignment wins.
+                            printoutName = v;
+                            if (version != SignificantVersion.Empty)
+                                printoutMetadata.PackageId = new PrintoutPackageId(printoutName, version);
+                            break;
+                        //  printout's id
+                        case PrintoutIdKey:
+                            // PID uses the short "s" form, for example "Cert.1.2.3".
+                            printoutMetadata.PackageId = PrintoutPackageId.Parse(v);
+                            break;
+                        //  printout's version
+                        case PrintoutVersionKey:
+                            version = SignificantVersion.Parse(v);
+                            if (printoutName != null)
+                                printoutMetadata.PackageId = new PrintoutPackageId(printoutName, version);
+                            break;
+                        //  printout's language
+                        case PrintoutLanguageKey:
+                            printoutMetadata.Language = LangConverter.ConvertToEnum(v);
+                            break;
+                        //  printout's tags
+                        case TagsKey:
+                            printoutMetadata.Tags = TagsCollection.Parse(v);
+                            break;
+                    }
                 }
+            }
+            catch (ArgumentException)
+            {
+                // A malformed id or version, an empty name or an unknown language fails the parse.
+                printoutMetadata = null;
+                return false;
             }
 
             return true;
@@ -114,7 +124,7 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo
         public static PrintoutMetadata Parse(string value)
         {
             // TryParse returns true only together with a non-null result, so a failure here means
-            // the input was null or empty.
+            // the input was null or empty, or a known key held a value that can't be read.
             if (TryParse(value, out var metadata) && metadata != null)
                 return metadata;
             throw new ArgumentException(ErrorMessages.GenericFormatError);

@@ -129,7 +129,8 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo
         private SignificantVersion(string version)
         {
             // Accepts three or four digit groups; a fourth group passes the check but is never
-            // stored. Failures throw ArgumentOutOfRangeException, which TryParse catches as
+            // stored. Each of the first three holds at most 9 digits, so it always fits an Int32.
+            // Failures throw ArgumentOutOfRangeException, which TryParse catches as
             // ArgumentException.
             if (string.IsNullOrEmpty(version) || !VersionValidationRegex.IsMatch(version))
                 throw new ArgumentOutOfRangeException(
@@ -461,7 +462,7 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo
         /// <summary>
         ///     Regex which validates passed version string.
         /// </summary>
-        private static readonly Regex VersionValidationRegex = new Regex(@"^\d+\.\d+\.\d+(\.\d+)?$");
+        private static readonly Regex VersionValidationRegex = new Regex(@"^\d{1,9}\.\d{1,9}\.\d{1,9}(\.\d+)?$");
 
         /// <summary>
         ///     Empty significant version object.

@@ -42,6 +42,8 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo.Tests
             Assert.Null(metadata);
             var ex = Assert.Throws<ArgumentException>(() => PrintoutMetadata.Parse(null));
             Assert.Equal("Specified format isn't supported by this object", ex.Message);
+            Assert.False(PrintoutMetadata.TryParse("L=xx", out metadata));
+            Assert.Null(metadata);
             Assert.Throws<ArgumentException>(() => PrintoutMetadata.Parse("L=xx"));
         }
     }

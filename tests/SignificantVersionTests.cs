@@ -56,6 +56,7 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo.Tests
         [InlineData("1.2.3.4.5")]
         [InlineData("1.234")]
         [InlineData("1.2x3")]
+        [InlineData("99999999999.0.0")]
         public void ParseRejectsMalformedVersion(string value)
         {
             Assert.False(SignificantVersion.TryParse(value, out _));
