@@ -68,10 +68,10 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo
         /// <inheritdoc/>
         public override string ToString()
         {
-            // A comma inside a tag is written as "\," so that Parse can split on it. Tags "a,b"
-            // and "c" give "a\,b,c"; an empty collection gives "".
+            // A comma inside a tag is written as "\," and a backslash as "\\" so that Parse can split
+            // on it. Tags "a,b" and "c" give "a\,b,c"; an empty collection gives "".
             return _tags.Length > 0
-                ? string.Join(",", _tags.Select(x => x.Value.Replace(",", "\\,")))
+                ? string.Join(",", _tags.Select(x => x.Value.Replace("\\", "\\\\").Replace(",", "\\,")))
                 : string.Empty;
         }
 
@@ -83,11 +83,11 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo
         public static TagsCollection Parse(string value)
         {
             // Null or empty input gives the shared Empty. Splitting happens only on unescaped
-            // commas, empty pieces are dropped ("a,,b" gives a and b), and "\," is restored to
-            // ",".
+            // commas, empty pieces are dropped ("a,,b" gives a and b), and "\," and "\\" are
+            // restored to "," and "\".
             if (string.IsNullOrEmpty(value))
                 return Empty;
-            return new TagsCollection(SplitRegex.Split(value).Where(x=>!string.IsNullOrEmpty(x)).Select(x=>x.Replace("\\,", ",")));
+            return new TagsCollection(SplitRegex.Split(value).Where(x=>!string.IsNullOrEmpty(x)).Select(x=>UnescapeRegex.Replace(x, "$1")));
         }
 
         /// <summary>
@@ -242,7 +242,12 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo
         /// <summary>
         ///     Splits the string.
         /// </summary>
-        private static readonly Regex SplitRegex = new Regex("(?<!\\\\),");
+        private static readonly Regex SplitRegex = new Regex("(?<=(?<!\\\\)(?:\\\\\\\\)*),");
+
+        /// <summary>
+        ///     Finds an escaped backslash or comma.
+        /// </summary>
+        private static readonly Regex UnescapeRegex = new Regex("\\\\([\\\\,])");
 
         /// <inheritdoc />
         public int Count => _tags.Length;
