@@ -22,26 +22,23 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo
         /// <returns><see cref="Int32"/> value.</returns>
         public static int VersionDifferenceLevel(SignificantVersion x, SignificantVersion y)
         {
-            var version = x;
-            var to = y;
-
             // A different major means the versions are incompatible.
-            if (version.Major != to.Major)
+            if (x.Major != y.Major)
                 return Int32.MaxValue;
 
-            if (version.Minor == to.Minor)
+            if (x.Minor == y.Minor)
             {
                 // For the same minor the level is the patch distance in either direction; 2.5.1
                 // against 2.5.4 gives 3.
-                if (version.Patch == to.Patch)
+                if (x.Patch == y.Patch)
                     return 0;
-                return Math.Abs(version.Patch - to.Patch);
+                return Math.Abs(x.Patch - y.Patch);
             }
             // Only a y with a lower minor is graded: 2.5.x against 2.3.x gives 2000, while 2.3.x
             // against 2.5.x gives MaxValue. A patch gap above 1000 ranks worse than one minor
             // step.
-            if (version.Minor > to.Minor)
-                return (version.Minor - to.Minor) * 1000;
+            if (x.Minor > y.Minor)
+                return (x.Minor - y.Minor) * 1000;
             return Int32.MaxValue;
         }
 

@@ -75,8 +75,7 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo
         {
             if (!(obj is PrintoutPackageId))
                 return false;
-            var id = (PrintoutPackageId) obj;
-            return Equals(id);
+            return Equals((PrintoutPackageId) obj);
         }
 
         /// <inheritdoc/>
@@ -185,7 +184,7 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo
                 case "s":
                     return $"{PrintoutName}.{Version}";
                 default:
-                    throw new ArgumentOutOfRangeException($"{string.Format(formatProvider, ErrorMessages.InvalidFormat, format)}");
+                    throw new ArgumentOutOfRangeException(string.Format(formatProvider, ErrorMessages.InvalidFormat, format));
             }
         }
 

@@ -112,13 +112,12 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo
                     string.Format(CultureInfo.CurrentCulture, ErrorMessages.VersionValueToBig, VersionPartMax));
 
             //  calculate version key
-            var versionKey = major * (long) MajorMultiplier +
-                             minor * MinorMultiplier +
-                             patch * PatchMultiplier;
             // Major is widened to long before multiplying because 9,999 × 100,000,000 exceeds
             // Int32. The minor product, at most 99,990,000, fits. Example: 1.2.3 gives
             // 100,020,003, and 9999.9999.9999 gives VersionKeyMax, 999,999,999,999.
-            return versionKey;
+            return major * (long) MajorMultiplier +
+                   minor * MinorMultiplier +
+                   patch * PatchMultiplier;
         }
 
         /// <summary>

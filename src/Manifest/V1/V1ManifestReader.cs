@@ -26,7 +26,7 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo.Manifest.V1
         /// <summary>
         /// This version doesn't have a proper contract version, this is the default value that CertoPrinter.NET should consider when asking for layout
         /// </summary>
-        public static readonly SignificantVersion DefaultContractVersion = (SignificantVersion)"2.2.0";
+        public static readonly SignificantVersion DefaultContractVersion = "2.2.0";
 
         /// <summary>
         /// V1 manifests cannot declare storage, so every one is treated as using XML resources.
