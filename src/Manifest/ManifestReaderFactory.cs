@@ -23,9 +23,9 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo.Manifest
             //  register known readers
             _readers = new Dictionary<string, Lazy<IManifestReader>>
             {
-                [V1ManifestReader.V1Namespace] = new Lazy<IManifestReader>(() => new V1ManifestReader(_lanConverter)),
-                [V2ManifestReader.V2Namespace] = new Lazy<IManifestReader>(() => new V2ManifestReader(_lanConverter)),
-                [V3ManifestReader.V3Namespace] = new Lazy<IManifestReader>(() => new V3ManifestReader(_lanConverter))
+                [V1ManifestReader.V1Namespace] = new Lazy<IManifestReader>(() => new V1ManifestReader(_langConverter)),
+                [V2ManifestReader.V2Namespace] = new Lazy<IManifestReader>(() => new V2ManifestReader(_langConverter)),
+                [V3ManifestReader.V3Namespace] = new Lazy<IManifestReader>(() => new V3ManifestReader(_langConverter))
             };
         }
 
@@ -64,6 +64,6 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo.Manifest
         /// <summary>
         ///     Language converter.
         /// </summary>
-        private readonly IEnumConverter<CertificateLanguage> _lanConverter = CachedEnumConverter.Create<CertificateLanguage>(StringCase.IgnoreCase);
+        private readonly IEnumConverter<CertificateLanguage> _langConverter = CachedEnumConverter.Create<CertificateLanguage>(StringCase.IgnoreCase);
     }
 }

@@ -20,7 +20,7 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo.Manifest.V1
     /// </summary>
     public class V1ManifestReader : IManifestReader
     {
-        // NOTE: Must be in sync with the namespace in the XSD ( 'Manifest.xml')
+        // NOTE: Must be in sync with the namespace in the XSD ( 'Manifest.xsd')
         public const string V1Namespace = "http://mt.com/em/CertificatePrintoutManifest/V1";
 
         /// <summary>

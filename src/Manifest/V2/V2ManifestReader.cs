@@ -20,7 +20,7 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo.Manifest.V2
     /// </summary>
     public class V2ManifestReader : IManifestReader
     {
-        // NOTE: Must be in sync with the namespace in the XSD ( 'Manifest.xml')
+        // NOTE: Must be in sync with the namespace in the XSD ( 'Manifest.xsd')
         public const string V2Namespace = "http://mt.com/em/CertificatePrintoutManifest/V2";
 
         /// <summary>

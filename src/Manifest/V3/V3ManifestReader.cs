@@ -21,7 +21,7 @@ namespace PRIRONOR.CertificatePrintouts.MetaInfo.Manifest.V3
     /// </summary>
     public class V3ManifestReader : IManifestReader
     {
-        // NOTE: Must be in sync with the namespace in the XSD ( 'Manifest.xml')
+        // NOTE: Must be in sync with the namespace in the XSD ( 'Manifest.xsd')
         public const string V3Namespace = "http://mt.com/em/CertificatePrintoutManifest/V3";
 
         private readonly IEnumConverter<CertificateLanguage> _langConverter;
